@@ -51,6 +51,7 @@ public class SPlayer : MonoBehaviour
 
     void Start()
     {
+        Player = mCharacterName;
         mCurrentHealth = mMaxHealth;
         mHealthSlider.maxValue = mMaxHealth;
         mHealthSlider.value = mCurrentHealth;
@@ -101,9 +102,10 @@ public class SPlayer : MonoBehaviour
 
         Debug.Log(Player + " took " + damageTaken.ToString() + " damage. ");
 
-        // Death is only logged; bIsDead is not set and play continues.
+        // Death is logged and sets bIsDead; play continues.
         if (mCurrentHealth <= 0)
         {
+            bIsDead = true;
             Debug.Log(Player + " has died! ");
         }
     }
