@@ -1,6 +1,5 @@
-// The host: it does Unity's part on the stand-in engine of stubs/. It builds the scene the editor
-// would hold, fills the scripts' serialized fields as the scene loader does, and plays one frame
-// of 1/50 s per typed line, with the keys named on the line held for it.
+// The host does Unity's part: it builds the scene the editor would hold, fills serialized fields
+// as the scene loader does, and plays typed lines as frames of 1/50 s.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,7 +86,7 @@ public static class Game
         Engine.StartNew();
     }
 
-    /// <summary>One typed line: key names, Pause, and a number of frames (1 if none).</summary>
+    // One typed line: key names, Pause, and a number of frames (1 if none).
     public static void Play(string line)
     {
         int frames = 1;

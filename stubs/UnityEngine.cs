@@ -1,6 +1,5 @@
-// A stand-in for the Unity engine, not the engine: only the members src/ calls, plus the scene list
-// and the frame loop (Engine) that the host in example/ needs. No renderer and no physics beyond
-// moving rigidbodies and box triggers.
+// A stand-in for the Unity engine: only the members src/ calls, plus the scene and frame loop
+// (Engine) that the host in example/ needs. No renderer; physics is moving bodies and box triggers.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -26,7 +25,7 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public static Quaternion identity => new Quaternion();
+        public static Quaternion identity;
     }
 
     public enum ForceMode { Impulse }
@@ -40,7 +39,6 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original, Transform parent)
         {
             var clone = new GameObject(original.name) { tag = original.tag };
-            clone.transform.localPosition = original.transform.localPosition;
             clone.transform.parent = parent;
             foreach (var c in original.components)
             {
@@ -64,7 +62,7 @@ namespace UnityEngine
     {
         public string name, tag;
         public Transform transform;
-        public List<Component> components = new List<Component>();
+        public List<Component> components = new();
 
         public GameObject(string name)
         {
@@ -116,7 +114,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode) => linearVelocity = linearVelocity + force * (1 / mass);
     }
 
-    /// <summary>A box of the given size around its object's position.</summary>
+    // A box of the given size around its object's position.
     public class Collider : Component
     {
         public Vector2 size;
@@ -151,24 +149,21 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
+        public static HashSet<KeyCode> held = new(), pressed = new();
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
         public static float GetAxisRaw(string axis) =>
             (held.Contains(KeyCode.RightArrow) ? 1 : 0) - (held.Contains(KeyCode.LeftArrow) ? 1 : 0);
     }
 
-    /// <summary>The scene and the frame loop that Unity would run.</summary>
+    // The scene and the frame loop that Unity would run.
     public static class Engine
     {
-        public static List<GameObject> scene = new List<GameObject>();
-        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        public static List<GameObject> scene = new();
+        static HashSet<(Collider, Collider)> touching = new();
 
         public static void Clear()
         {
             scene.Clear();
-            touching.Clear();
-            Input.held.Clear();
-            Input.pressed.Clear();
             Application.quitRequested = false;
         }
 
@@ -178,7 +173,7 @@ namespace UnityEngine
         static void Send(Component c, string method, params object[] args) =>
             c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(c, args);
 
-        /// <summary>Awake, then Start, for each component new to the scene.</summary>
+        // Awake, then Start, for each component new to the scene.
         public static void StartNew()
         {
             foreach (var c in Live().Where(c => !c.started))
