@@ -207,8 +207,8 @@ namespace UnityEngine
 
         static void Trigger(Collider to, Collider other)
         {
-            if (scene.Contains(other.gameObject))
-                foreach (var c in Live().Where(c => c.gameObject == to.gameObject)) Send(c, "OnTriggerEnter", other);
+            foreach (var c in to.gameObject.components.ToList())
+                if (scene.Contains(to.gameObject) && scene.Contains(other.gameObject)) Send(c, "OnTriggerEnter", other);
         }
 
         static bool Overlap(Collider a, Collider b)
