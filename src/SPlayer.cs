@@ -60,7 +60,6 @@ public class SPlayer : MonoBehaviour
         mCurrentMana = mMaxMana;
         mManaSlider.maxValue = mMaxMana;
         mManaSlider.value = mCurrentMana;
-        mRBody = GetComponent<Rigidbody>();
     }
 
     void Update()
